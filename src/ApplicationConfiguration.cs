@@ -1,0 +1,14 @@
+namespace OVRandomFile;
+
+internal static class ApplicationConfiguration
+{
+    /// <summary>
+    /// Main calls this before the first form is created.
+    /// </summary>
+    public static void Initialize()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.SetHighDpiMode(HighDpiMode.SystemAware);
+    }    
+}
