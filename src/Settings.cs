@@ -9,13 +9,13 @@ class Settings
     /// </summary>
     public static int Version { get => 1; set { } }
 
-    public List<string>? Pathes { get; set; }
+    public List<string>? Pathes { get; set; } = [];
 
     public bool ScanSubfolders { get; set; }
 
-    public List<string>? Extensions { get; set; }
+    public List<string>? Extensions { get; set; } = [];
 
-    public List<string>? Commands { get; set; }
+    public List<string>? Commands { get; set; } = [];
 
-    public FormPlacementData? PlacementData { get; set; }
+    public FormPlacementData? PlacementData { get; set; } = new FormPlacementData();
 }
