@@ -99,8 +99,9 @@ public class MainForm : Form
             // the catch first.
             pathCombo.PushToMRUList();
             extensionsCombo.PushToMRUList();
-            // The index is usually -1 after a path change, so both nav buttons stay off until a
-            // file is picked.
+            // No file of the new list is current yet, so both nav buttons stay off until a file is
+            // picked.
+            currentFileIndex = -1;
             EnableNavButtons();
         }
         catch (Exception ex)
@@ -298,9 +299,9 @@ public class MainForm : Form
         {
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                // The program path is added without quotes, and RunButton_Click splits an unquoted
-                // program at its first space.
-                commandCombo.Text = dialog.FileName + " " + commandCombo.Text;
+                // The program path is added in quotes, so RunButton_Click keeps a path with spaces
+                // whole.
+                commandCombo.Text = "\"" + dialog.FileName + "\" " + commandCombo.Text;
             }
         }
     }
@@ -334,13 +335,13 @@ public class MainForm : Form
                 }
                 else
                 {
-                    // An unquoted command must contain a space, so a lone program with no
-                    // arguments is rejected. Index 0 cannot be a space because the text was
-                    // trimmed.
+                    // An unquoted program ends at the first space; with no space the whole text is
+                    // the program and there are no arguments. Index 0 cannot be a space because
+                    // the text was trimmed.
                     i = text.IndexOf(' ', 1);
                     if (i < 1)
                     {
-                        ThrowCommandParsingError();
+                        i = text.Length;
                     }
 
                     filename = text.Substring(0, i);
@@ -407,6 +408,16 @@ public class MainForm : Form
         {
             FormatCommand();
         }
+    }
+
+    /// <summary>
+    /// Writes the options back to the settings when the form closes.
+    /// </summary>
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+        // save options
+        Program.Settings.ScanSubfolders = subDirsCheck.Checked;
+        base.OnFormClosed(e);
     }
 
     #region Dispose
