@@ -31,9 +31,8 @@ public class MainForm : Form
         string? path = Assembly.GetExecutingAssembly().Location;
         this.Icon = Icon.ExtractAssociatedIcon(path);
         string? version = FileVersionInfo.GetVersionInfo(path).FileVersion;
-        // Needs a file version of at least 10 characters; a shorter one makes Substring throw
-        // here.
-        versionLabel.Text = version != null ? Program.FormatResource("Version", version.Substring(0, 10)) : string.Empty;
+        // At most the first 10 characters of the file version; a shorter one is shown whole.
+        versionLabel.Text = version != null ? Program.FormatResource("Version", version.Substring(0, Math.Min(10, version.Length))) : string.Empty;
 
         // MRU lists
         this.pathCombo.SaveableList = Program.Settings.Pathes;

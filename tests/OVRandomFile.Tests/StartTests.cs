@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Xunit;
 
 namespace OVRandomFile.Tests;
@@ -14,8 +13,8 @@ public class StartTests
         Program.Settings.Commands!.Clear();
         using MainForm form = App.Open();
 
-        string version = FileVersionInfo.GetVersionInfo(typeof(Program).Assembly.Location).FileVersion;
-        Assert.Equal("Version " + version.Substring(0, 10), form.Get<Label>("versionLabel").Text);
+        // The tests build the program with the file version 1.0.0.0, shorter than ten characters.
+        Assert.Equal("Version 1.0.0.0", form.Get<Label>("versionLabel").Text);
         Assert.Equal("Not scanned", form.Get<Label>("statusLabel").Text);
         Assert.Equal("Include subfolders", form.Get<CheckBox>("subDirsCheck").Text);
         Assert.True(form.Get<Control>("commandCombo").Top > form.Get<Control>("nextButton").Bottom);
