@@ -117,7 +117,7 @@ public class MainForm : Form
     private void InvalidateFileList()
     {
         fileList.Clear();
-        statusLabel.Text = "Not scanned";
+        statusLabel.Text = Program.GetResourceString("NotScanned");
         CurrentFile = null;
     }
 
